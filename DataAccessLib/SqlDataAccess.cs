@@ -45,7 +45,7 @@ namespace DataAccessLib
 
         public string UserRoot(string procName, IDataParameter[] parameters)
         {
-            Run(procName, parameters, cmd => cmd.ExecuteNonQuery());
+            ExcuteProc(procName, parameters);
             foreach (IDataParameter p in parameters)
                 if (p.Direction != ParameterDirection.Input)
                     return Convert.ToString(p.Value);
