@@ -15,6 +15,12 @@ public class UserInfoTests
         return user;
     }
 
+    //the one article this test's user posted, as TextSelect lists it
+    private static DataRow Article(UserInfo user)
+    {
+        return UserInfo.Sele().Tables["ClassText"].Rows.Cast<DataRow>().Single(r => (string)r["UserName"] == user.UserName);
+    }
+
     [Fact]
     public void RegisterThenNameIsTaken()
     {
@@ -60,7 +66,7 @@ public class UserInfoTests
         user.Time = new DateTime(2026, 1, 2, 3, 4, 5);
         Assert.Equal(1, user.InsertText());
         Assert.Equal(before + 1, UserInfo.CountTextSum());
-        DataRow row = UserInfo.Sele().Tables["ClassText"].Rows.Cast<DataRow>().Single(r => (string)r["UserName"] == user.UserName);
+        DataRow row = Article(user);
         Assert.Equal("title", row["UserTitle"]);
         Assert.Equal(user.Time, row["UserData"]);
 
@@ -68,7 +74,7 @@ public class UserInfoTests
         user.UserText = "edited";
         user.Time = new DateTime(2026, 2, 3);
         user.UpdateText();
-        row = UserInfo.Sele().Tables["ClassText"].Rows.Cast<DataRow>().Single(r => (int)r["TextID"] == user.TextID);
+        row = Article(user);
         Assert.Equal("edited", row["UserText"]);
         Assert.Equal(user.Time, row["UserData"]);
 
@@ -83,7 +89,7 @@ public class UserInfoTests
         user.UserTitle = "t";
         user.Time = DateTime.Today;
         user.InsertText();
-        user.TextID = (int)UserInfo.Sele().Tables["ClassText"].Rows.Cast<DataRow>().Single(r => (string)r["UserName"] == user.UserName)["TextID"];
+        user.TextID = (int)Article(user)["TextID"];
         user.BackBody = "first!";
         Assert.Equal(1, user.InsertBack());
         DataTable back = user.SeleBack().Tables["back"];
