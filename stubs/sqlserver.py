@@ -133,7 +133,7 @@ LOGIN = b'\xad' + struct.pack('<H', len(ack)) + ack + b'\xe3\x08\x00\x07\x05' + 
 class Handler(socketserver.StreamRequestHandler):
     def handle(self):
         while True:
-            kind, data = None, b''
+            data = b''
             while True:  # one message, maybe over several packets
                 head = self.rfile.read(8)
                 if len(head) < 8:
