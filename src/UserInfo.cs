@@ -95,7 +95,7 @@ namespace UserInfoLib
             //定义一个通用的IdataAccess接口的实例
             IDataAccess da = Factory.GetDBAccess(AccessDBType.SqlServer, ConfigFile.stringConnection);
             //调用IdataAccess接口提供的GetDataSetFromExcuteProc方法
-           return da.GetDataSetFromExcuteProc("TextSelect", "ClassText", (IDataParameter[])null);
+           return da.GetDataSetFromExcuteProc("TextSelect", "ClassText", null);
             
         }
         //根据用户名和密码返回其权限
@@ -191,19 +191,19 @@ namespace UserInfoLib
         public static int CountText()
         {
 		IDataAccess da = Factory.GetDBAccess(AccessDBType.SqlServer,ConfigFile.stringConnection);
-			return (Int32)da.ExecuteProcScalar("SeleUserSum", (IDataParameter[])null);
+			return (Int32)da.ExecuteProcScalar("SeleUserSum", null);
         }
         //帖子數量
         public static int CountTextSum()
         {
 		IDataAccess da = Factory.GetDBAccess(AccessDBType.SqlServer,ConfigFile.stringConnection);
-			return (Int32)da.ExecuteProcScalar("CountText", (IDataParameter[])null);
+			return (Int32)da.ExecuteProcScalar("CountText", null);
         }
 
         public static string SeleGG()
         {
 		IDataAccess da = Factory.GetDBAccess(AccessDBType.SqlServer,ConfigFile.stringConnection);
-			return (string)da.ExecuteProcScalar("seleGG", (IDataParameter[])null);
+			return (string)da.ExecuteProcScalar("seleGG", null);
         }
         //刪除帖子
         public void DeleText()
@@ -218,7 +218,7 @@ namespace UserInfoLib
         public static DataSet SeleUser()
         {
             IDataAccess da = Factory.GetDBAccess(AccessDBType.SqlServer, ConfigFile.stringConnection);
-            return da.GetDataSetFromExcuteProc("NameUser", "User", (IDataParameter[])null);
+            return da.GetDataSetFromExcuteProc("NameUser", "User", null);
         }
         //在線人數
         public void UpdateSum()
